@@ -7,10 +7,10 @@ var character = new Character { IsLocalPlayer = true };
 CharacterManager.Instance.LocalCharacters.Add(character);
 var inventory = character.Inventory;
 inventory.EquippedBag = new Bag();
-inventory.Pouch.AddItem(new WaterContainer { ContainedWater = WaterType.Rancid, RemainingUse = 5 });
-inventory.Pouch.AddItem(new WaterContainer { ContainedWater = WaterType.Salt, RemainingUse = 9 });
-inventory.EquippedBag.Container.AddItem(new WaterContainer { ContainedWater = WaterType.Fresh, RemainingUse = 3 });
-var slotted = new WaterContainer { ContainedWater = WaterType.Clean, RemainingUse = 2 };
+inventory.Pouch.AddItem(Water(WaterType.Rancid, 5));
+inventory.Pouch.AddItem(Water(WaterType.Salt, 9));
+inventory.EquippedBag.Container.AddItem(Water(WaterType.Fresh, 3));
+var slotted = Water(WaterType.Clean, 2);
 character.QuickSlotMngr.SetQuickSlot(0, slotted, true);
 
 Print("before drinking");
@@ -19,6 +19,8 @@ while (slotted.RemainingUse > 0)
     slotted.OnUse(character);
 }
 Print("after drinking it dry");
+
+WaterContainer Water(WaterType water, int uses) => new WaterContainer { ContainedWater = water, RemainingUse = uses };
 
 void Print(string when)
 {
