@@ -67,7 +67,7 @@ namespace WaterReslotting
             bagContents.AddRange(Inventory.Pouch.GetItemOfType<WaterContainer>());
             if (Inventory.EquippedBag)
             {
-                bagContents.AddRange(((ItemContainer)Inventory.EquippedBag.Container).GetItemOfType<WaterContainer>());
+                bagContents.AddRange(Inventory.EquippedBag.Container.GetItemOfType<WaterContainer>());
             }
 
             if (TransferredWaterContainer && TransferredWaterContainer.RemainingUse > 0)
