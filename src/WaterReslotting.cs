@@ -35,10 +35,10 @@ namespace WaterReslotting
             for (int i = 0; i < character.QuickSlotMngr.QuickSlotCount; i++)
             {
                 QuickSlot quickSlot = character.QuickSlotMngr.GetQuickSlot(i);
-                WaterContainer EmptySlot = quickSlot.ActiveItem as WaterContainer;
-                if (quickSlot.ActiveItem && EmptySlot)
+                WaterContainer SlotWaterContainer = quickSlot.ActiveItem as WaterContainer;
+                if (quickSlot.ActiveItem && SlotWaterContainer)
                 {
-                    if (quickSlot.ActiveItem.RemainingAmount == 0 || EmptySlot.ContainedWater == WaterType.Poison || EmptySlot.ContainedWater == WaterType.Salt || EmptySlot.ContainedWater == WaterType.Sap)
+                    if (quickSlot.ActiveItem.RemainingAmount == 0 || SlotWaterContainer.ContainedWater == WaterType.Poison || SlotWaterContainer.ContainedWater == WaterType.Salt || SlotWaterContainer.ContainedWater == WaterType.Sap)
                     {
                         ReslotIndex = i;
                         break;
